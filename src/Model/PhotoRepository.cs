@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+
+namespace Manager.Model
+{
+    public class PhotoRepository
+    {
+        private readonly string _server;
+
+        public event NewPhoto EndLoading;
+        public delegate void NewPhoto(Bitmap bmp, PhotoType target);
+
+        public event SavedPhoto EndSave;
+        public delegate void SavedPhoto(string result);
+
+        private readonly List<Bitmap> _cachBmp;
+
+
+        public PhotoRepository()
+        {
+            _server = ConfigurationManager.AppSettings["PhotoServer"];
+            _cachBmp = new List<Bitmap>();
+        }
+
+        public Bitmap LoadPhoto(PhotoSaveParam param)
+        {
+            try
+            {
+                foreach (var bmp in _cachBmp.Where(x => param.Name.Contains((string) x.Tag)))
+                {
+                    return bmp;
+                }
+                LoadFromSrver(param);
+                return null;
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        private async void LoadFromSrver(PhotoSaveParam param)
+        {
+            var bmp = await Load(param);
+            bmp.Tag = param.Name;
+            _cachBmp.Add(bmp);
+            EndLoading?.Invoke(bmp, param.Target);
+        }
+
+        private Task<Bitmap> Load(PhotoSaveParam param)
+        {
+            return Task.Run(() =>
+            {
+                try
+                {
+                    var r = (HttpWebRequest)WebRequest.Create(_server + "get.php/");
+                    r.ContentType = "application/json";
+                    r.Method = "POST";
+
+                    var sw = new StreamWriter(r.GetRequestStream());
+                    string json = JsonConvert.SerializeObject(new PhotoDto
+                    {
+                        Name = param.Name,
+                        Date = param.Date.ToString("yyyyMMdd"),
+                        Type = param.Type,
+                        
+                    });
+                    sw.Write(json);
+                    sw.Flush();
+                    sw.Close();
+
+                    var resp = (HttpWebResponse)r.GetResponse();
+                    var sr = new StreamReader(resp.GetResponseStream());
+                    var resultString = sr.ReadToEnd();
+                    if (resultString.Contains("No such file"))
+                    {
+                        return new Bitmap(10, 10);
+                    }
+
+                    var result = JsonConvert.DeserializeObject<LoadPhotoDto>(resultString);
+                    return ByteArrayConverter(result.Photo);
+                }
+                catch
+                {
+                    return new Bitmap(10, 10);
+                }
+            });
+        }
+
+        public Task<string> SavePhoto(Image photo, PhotoSaveParam param)
+        {
+            foreach (var bitmap in _cachBmp.Where(x => param.Name.Contains((string) x.Tag)))
+            {
+                var tag = bitmap.Tag;
+                _cachBmp.Remove(bitmap);
+                _cachBmp.Add(new Bitmap(photo) {Tag = tag});
+                break;
+            }
+
+            return Task.Run(() =>
+            {
+                try
+                {
+                    var r = (HttpWebRequest) WebRequest.Create(_server+"set.php/");
+                    r.ContentType = "application/json";
+                    r.Method = "POST";
+
+                    var sw = new StreamWriter(r.GetRequestStream());
+                    var json = JsonConvert.SerializeObject(new PhotoDto
+                    {
+                        Name = param.Name,
+                        Date = param.Date.ToString("yyyyMMdd"),
+                        Type = param.Type,
+                        Photo = ImageToByte(photo)
+                    });
+                    sw.Write(json);
+                    sw.Flush();
+                    sw.Close();
+
+                    var resp = (HttpWebResponse) r.GetResponse();
+                    var sr = new StreamReader(resp.GetResponseStream());
+                    return sr.ReadToEnd();
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("Error: "+ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    EndSave?.Invoke("Error: " + ex.Message);
+                    return "error";
+                }
+
+            });
+        }
+
+        private static byte[] ImageToByte(Image img)
+        {
+            if (img == null)
+                img = new Bitmap(1,1);
+            var name = DateTime.Now.Millisecond + new Random().Next().ToString() + ".jpg";
+            var b = new Bitmap(img);
+            b.Save(name, ImageFormat.Jpeg);
+            var result = File.ReadAllBytes(name);
+            File.Delete(name);
+            return result;
+        }
+
+        private static Bitmap ByteArrayConverter(byte[] bt)
+        {
+            using (var ms = new MemoryStream(bt))
+            {
+                return new Bitmap(ms);
+            }
+        }
+    }
+
+    [DataContract]
+    public class PhotoDto
+    {
+        [DataMember(Name = "id")]
+        public string Name { get; set; }
+        [DataMember(Name = "date")]
+        public string Date { get; set; }
+        [DataMember(Name = "dir")]
+        public string Type { get; set; }
+        [DataMember(Name = "photo")]
+        public byte[] Photo { get; set; }
+    }
+
+    [DataContract]
+    public class LoadPhotoDto
+    {
+        [DataMember(Name = "photo")]
+        public byte[] Photo { get; set; }
+    }
+
+    public class PhotoSaveParam
+    {
+        public string Name { get; set; }
+        public string Type { get; set; }
+        public DateTime Date { get; set; }
+        public PhotoType Target{ get; set; }
+    }
+}
