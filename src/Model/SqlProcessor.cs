@@ -21,7 +21,7 @@ namespace Manager.Model
             return new SqlQuery(obj);
         }
 
-        public List<T> Select<T>(SqlQuery q)
+        public List<T> Select<T>(SqlQuery q, params MySqlParameter[] parameters)
         {
             var resultTable = new List<T>();
 
@@ -113,6 +113,7 @@ namespace Manager.Model
             using (var connection = new MySqlConnection(_connectionString))
             {
                 MySqlCommand myCommand = new MySqlCommand(text, connection);
+                myCommand.Parameters.AddRange(parameters);
                 connection.Open();
 
                 MySqlDataReader myReader = myCommand.ExecuteReader();

@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using JetBrains.Annotations;
 using Manager.Annotations;
 using Manager.Model;
 using Manager.Model.SqlTables;

@@ -5,6 +5,7 @@ using System.Configuration;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using JetBrains.Annotations;
 using Manager.Annotations;
 using Manager.Model;
 using Manager.Model.SqlTables;
@@ -57,7 +58,7 @@ namespace Manager.VewModel
             _currentDocType = trailer.Document;
             DbDoc = DocTypeText;
 
-            var users = _dataSource.GetUsersForDrivers(new List<int> {trailer.Id});
+            var users = _dataSource.GetUsersForTrailers(new List<int> {trailer.Id});
             UserList = new List<string>();
             foreach (var user in users)
             {

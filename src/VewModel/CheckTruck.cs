@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using JetBrains.Annotations;
 using Manager.Annotations;
 using Manager.Model;
 using Manager.Model.SqlTables;
@@ -397,6 +398,7 @@ namespace Manager.VewModel
             // truck.TrailerType is a 1-based code and must lie between 1 and the list length. A
             // missing setting key throws on Split.
             Trailer = TrailerTypes[truck.TrailerType - 1];
+            _currentTrailerType = truck.TrailerType;
 
             DocumentTypes = ConfigurationManager
                 .AppSettings["TruckDocumentTypes"]
