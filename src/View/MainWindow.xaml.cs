@@ -1,5 +1,8 @@
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 using Manager.Model;
+using Manager.VewModel;
 
 namespace Manager.View
 {
@@ -22,6 +25,35 @@ namespace Manager.View
         private async void LoadCheck()
         {
             CheckList.ItemsSource = await _dataSource.GetCheck();
+        }
+
+        private async void CheckRow_DoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            var row = (TableModel) ((ListBoxItem) sender).Content;
+            Window window;
+            switch (row.Column2)
+            {
+                case "Водитель":
+                    window = new CheckDriverWindow(new CheckDriver(await _dataSource.GetDriver(row.Index)));
+                    break;
+                case "Автомобиль":
+                    window = new CheckTruckWindow(new CheckTruck(await _dataSource.GetTruck(row.Column3)));
+                    break;
+                case "Прицеп":
+                    window = new CheckTrailerWindow(new CheckTrailer(await _dataSource.GetTrailer(row.Column3)));
+                    break;
+                default:
+                    return;
+            }
+
+            window.Owner = this;
+            window.ShowDialog();
+            LoadCheck();
+        }
+
+        private void EventRow_DoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            new EventWindow(new EventProcessor((TableModel) ((ListBoxItem) sender).Content)) {Owner = this}.Show();
         }
 
         private async void Search_Click(object sender, RoutedEventArgs e)
