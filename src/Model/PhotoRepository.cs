@@ -82,6 +82,7 @@ namespace Manager.Model
                     var resp = (HttpWebResponse)r.GetResponse();
                     var sr = new StreamReader(resp.GetResponseStream());
                     var resultString = sr.ReadToEnd();
+                    resp.Close();
                     if (resultString.Contains("No such file"))
                     {
                         return new Bitmap(10, 10);

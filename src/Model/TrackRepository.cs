@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Runtime.Serialization.Json;
@@ -72,7 +73,7 @@ namespace Manager.Model
                 //Отправляем запрос на сервер
                 var service =
                     new JsonServiceClient(
-                        $"http://track-api.example/api/smarttrack?request=abouttrack&serial={lastDevice}&dateBegin={begin.ToString()}&dateEnd={end.ToString()}");
+                        $"{ConfigurationManager.AppSettings["TrackServer"]}?request=abouttrack&serial={lastDevice}&dateBegin={begin.ToString()}&dateEnd={end.ToString()}");
                 var result = service.Get<string>("");
 
 
@@ -115,7 +116,7 @@ namespace Manager.Model
         {
             try
             {
-                var request = WebRequest.Create($"http://device-registry.example:1972?~Plate~={lastDevice}&**GetDeviceId**");
+                var request = WebRequest.Create($"{ConfigurationManager.AppSettings["DeviceServer"]}?~Plate~={lastDevice}&**GetDeviceId**");
                 Stream dataStream = request.GetResponse().GetResponseStream();
                 StreamReader reader = new StreamReader(dataStream);
                 var line = "";

@@ -15,12 +15,15 @@ namespace Manager.Tests
         {
             var surname = Db.Unique();
             var phone = Db.Unique("+7");
+            var (photo1, photo2) = (Db.Unique(), Db.Unique());
+            Photos.Store(photo1, DateTime.Today, "driver", 5, 6);
+            Photos.Store(photo2, DateTime.Today, "driver", 7, 8);
             var id = Db.Insert("accreditation_driver", new {surname, name = "Иван", middle_name = "Иванович",
                 phone1 = phone, phone2 = "2", identification_document = 2, created_at = DateTime.Today});
             Db.Insert("accreditation_drivers", new {surname = "Другой", name = "Иван", middle_name = "Петрович",
-                phone1 = "0", phone2 = phone, creation_date = DateTime.Today});
+                phone1 = "0", phone2 = phone, photo_file = photo1, creation_date = DateTime.Today});
             Db.Insert("accreditation_drivers", new {surname, name = "Иван", middle_name = "Иванович",
-                phone1 = "5", phone2 = "2", creation_date = DateTime.Today});
+                phone1 = "5", phone2 = "2", photo_file = photo2, creation_date = DateTime.Today});
             var user = Db.Insert("user", new {username = "ivanov", full_name = "ООО Перевозчик"});
             Db.Insert("user_driver", new {driver_id = id, user_id = user});
 
@@ -32,9 +35,13 @@ namespace Manager.Tests
             Assert.Equal(("Показано 1 из 2", "Другой", phone), (check.ShowInfo, check.DbSurName, check.DbPhone2));
             Assert.Equal((false, true, false, false, false),
                 (check.SurnameEqual, check.NameEqual, check.MiddleNameEqual, check.Phone1Equal, check.Phone2Equal));
+            await Photos.Until(() => check.DriverFace != null);
+            Assert.Equal((5, 6), (check.DriverFace.Width, check.DriverFace.Height));
 
             check.ListToRight();
             Assert.Equal(("Показано 2 из 2", true, false), (check.ShowInfo, check.ToLeftEnbl, check.ToRightEnbl));
+            await Photos.Until(() => check.DriverFace != null);
+            Assert.Equal((7, 8), (check.DriverFace.Width, check.DriverFace.Height));
             Assert.Equal((true, true, true, false, true),
                 (check.SurnameEqual, check.NameEqual, check.MiddleNameEqual, check.Phone1Equal, check.Phone2Equal));
             check.ListToRight();
@@ -68,7 +75,10 @@ namespace Manager.Tests
             var plate = Db.Unique("P");
             Db.Insert("accreditation_truck", new {plate, brand = "КамАЗ", tonnage = 20, trailer_type = 2,
                 identification_document = 2, created_at = DateTime.Today});
-            Db.Insert("accreditation_trucks", new {plate, creation_date = DateTime.Today});
+            var (face, back) = (Db.Unique(), Db.Unique());
+            Photos.Store(face, DateTime.Today, "truck", 3, 2);
+            Photos.Store(back, DateTime.Today, "truck", 4, 3);
+            Db.Insert("accreditation_trucks", new {plate, sts_face = face, sts_back = back, creation_date = DateTime.Today});
             var truck = await _dataSource.GetTruck(plate);
             var user = Db.Insert("user", new {username = "petrov", full_name = "ИП Петров"});
             Db.Insert("user_truck", new {truck_id = truck.Id, user_id = user});
@@ -78,6 +88,8 @@ namespace Manager.Tests
             Assert.Equal((plate, plate, "КамАЗ", 20), (check.DbPlate, check.Plate, check.Name, check.Tonnage));
             Assert.Equal(("Рефрижератор", "Паспорт ТС"), (check.Trailer, check.DocType));
             Assert.Equal(new[] {"ИП Петров petrov"}, check.UserList);
+            await Photos.Until(() => check.StsFace != null && check.StsBack != null);
+            Assert.Equal((3, 4), (check.StsFace?.Width, check.StsBack?.Width));
         }
 
         [Fact]
