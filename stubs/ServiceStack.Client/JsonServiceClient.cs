@@ -1,5 +1,5 @@
 // Stand-in for ServiceStack.Client's JsonServiceClient, which is not served here.
-// It holds only what TrackRepository calls: the constructor and Get<T>.
+// It holds only what TrackRepository calls: the constructor and Get<T> for a string.
 using System.Net;
 using System.Text;
 
@@ -15,16 +15,13 @@ namespace ServiceStack
         }
 
         /// <summary>
-        /// HTTP GET of baseUrl + relativeUrl. A string is handed back as the body itself,
-        /// any other type is read from the body's JSON.
+        /// HTTP GET of baseUrl + relativeUrl, the body handed back as it is (T is string)
         /// </summary>
         public T Get<T>(string relativeUrl)
         {
             using (var client = new WebClient {Encoding = Encoding.UTF8})
             {
-                client.Headers[HttpRequestHeader.Accept] = "application/json";
-                var body = client.DownloadString(_baseUrl + relativeUrl);
-                return typeof(T) == typeof(string) ? (T) (object) body : body.FromJson<T>();
+                return (T) (object) client.DownloadString(_baseUrl + relativeUrl);
             }
         }
     }
