@@ -130,7 +130,9 @@ namespace Manager.Model
 
                     var resp = (HttpWebResponse) r.GetResponse();
                     var sr = new StreamReader(resp.GetResponseStream());
-                    return sr.ReadToEnd();
+                    var resultString = sr.ReadToEnd();
+                    resp.Close();
+                    return resultString;
                 }
                 catch (Exception ex)
                 {

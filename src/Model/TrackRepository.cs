@@ -130,6 +130,7 @@ namespace Manager.Model
                     if (line != null)
                         resultStr.Append(line);
                 }
+                dataStream.Close();
 
 
                 return resultStr.ToString().PadLeft(8, '0');
