@@ -1,11 +1,9 @@
 using System;
 using System.Configuration;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
-using System.Threading.Tasks;
 using Manager.Model;
 using Newtonsoft.Json;
 
@@ -35,13 +33,6 @@ namespace Manager.Tests
                         Photo = stream.ToArray()
                     }));
             }
-        }
-
-        public static async Task Until(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(10))
-                await Task.Delay(20);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Manager.Tests
         {
             var user = Db.Insert("user", new {username = Db.Unique()});
             var link = Db.Insert("user_driver", new {driver_id = 2_000_001, user_id = user});
-            Db.Insert("user_driver", new {driver_id = 2_000_001, user_id = user + 1});
+            Db.Insert("user_driver", new {driver_id = 2_000_001, user_id = -user});
 
             using (var q = _sqlProcessor.OpenQuery(typeof(UserDriver)))
             {
