@@ -9,7 +9,6 @@ namespace Manager.Tests
     public class CheckTests
     {
         private readonly DataSource _dataSource = new DataSource();
-        private readonly UiThread _ui = new UiThread();
 
         [Fact]
         public async Task DriverCheckShowsMatchesByPhoneAndSurname()
@@ -30,7 +29,7 @@ namespace Manager.Tests
 
             var driver = await _dataSource.GetDriver(id);
             CheckDriver check = null;
-            _ui.Run(() => check = new CheckDriver(driver));
+            Photos.Holding(() => check = new CheckDriver(driver));
 
             Assert.Equal("Водительское удостоверение", check.DocTypeText);
             Assert.Equal(new[] {"ООО Перевозчик ivanov"}, check.UserList);
@@ -38,12 +37,12 @@ namespace Manager.Tests
             Assert.Equal(("Показано 1 из 2", "Другой", phone), (check.ShowInfo, check.DbSurName, check.DbPhone2));
             Assert.Equal((false, true, false, false, false),
                 (check.SurnameEqual, check.NameEqual, check.MiddleNameEqual, check.Phone1Equal, check.Phone2Equal));
-            _ui.Until(() => check.DriverFace != null);
+            await Photos.Until(() => check.DriverFace != null);
             Assert.Equal((5, 6), (check.DriverFace.Width, check.DriverFace.Height));
 
-            _ui.Run(check.ListToRight);
+            Photos.Holding(check.ListToRight);
             Assert.Equal(("Показано 2 из 2", true, false), (check.ShowInfo, check.ToLeftEnbl, check.ToRightEnbl));
-            _ui.Until(() => check.DriverFace != null);
+            await Photos.Until(() => check.DriverFace != null);
             Assert.Equal((7, 8), (check.DriverFace.Width, check.DriverFace.Height));
             Assert.Equal((true, true, true, false, true),
                 (check.SurnameEqual, check.NameEqual, check.MiddleNameEqual, check.Phone1Equal, check.Phone2Equal));
@@ -87,12 +86,12 @@ namespace Manager.Tests
             Db.Insert("user_truck", new {truck_id = truck.Id, user_id = user});
 
             CheckTruck check = null;
-            _ui.Run(() => check = new CheckTruck(truck));
+            Photos.Holding(() => check = new CheckTruck(truck));
 
             Assert.Equal((plate, plate, "КамАЗ", 20), (check.DbPlate, check.Plate, check.Name, check.Tonnage));
             Assert.Equal(("Рефрижератор", "Паспорт ТС"), (check.Trailer, check.DocType));
             Assert.Equal(new[] {"ИП Петров petrov"}, check.UserList);
-            _ui.Until(() => check.StsFace != null && check.StsBack != null);
+            await Photos.Until(() => check.StsFace != null && check.StsBack != null);
             Assert.Equal((3, 4), (check.StsFace?.Width, check.StsBack?.Width));
         }
 
