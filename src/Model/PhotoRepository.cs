@@ -36,7 +36,7 @@ namespace Manager.Model
         {
             try
             {
-                foreach (var bmp in _cachBmp.Where(x => param.Name.Contains((string) x.Tag)))
+                foreach (var bmp in _cachBmp.Where(x => (string) x.Tag == CacheTag(param)))
                 {
                     return bmp;
                 }
@@ -52,9 +52,17 @@ namespace Manager.Model
         private async void LoadFromSrver(PhotoSaveParam param)
         {
             var bmp = await Load(param);
-            bmp.Tag = param.Name;
+            bmp.Tag = CacheTag(param);
             _cachBmp.Add(bmp);
             EndLoading?.Invoke(bmp, param.Target);
+        }
+
+        /// <summary>
+        /// Фото в кэше отличается, как и на сервере, типом, датой и именем
+        /// </summary>
+        private static string CacheTag(PhotoSaveParam param)
+        {
+            return $"{param.Type}/{param.Date:yyyyMMdd}/{param.Name}";
         }
 
         private Task<Bitmap> Load(PhotoSaveParam param)
@@ -100,7 +108,7 @@ namespace Manager.Model
 
         public Task<string> SavePhoto(Image photo, PhotoSaveParam param)
         {
-            foreach (var bitmap in _cachBmp.Where(x => param.Name.Contains((string) x.Tag)))
+            foreach (var bitmap in _cachBmp.Where(x => (string) x.Tag == CacheTag(param)))
             {
                 var tag = bitmap.Tag;
                 _cachBmp.Remove(bitmap);
@@ -149,8 +157,8 @@ namespace Manager.Model
             if (img == null)
                 img = new Bitmap(1,1);
             var name = DateTime.Now.Millisecond + new Random().Next().ToString() + ".jpg";
-            var b = new Bitmap(img);
-            b.Save(name, ImageFormat.Jpeg);
+            using (var b = new Bitmap(img))
+                b.Save(name, ImageFormat.Jpeg);
             var result = File.ReadAllBytes(name);
             File.Delete(name);
             return result;
@@ -159,8 +167,9 @@ namespace Manager.Model
         private static Bitmap ByteArrayConverter(byte[] bt)
         {
             using (var ms = new MemoryStream(bt))
+            using (var bmp = new Bitmap(ms))
             {
-                return new Bitmap(ms);
+                return new Bitmap(bmp);
             }
         }
     }

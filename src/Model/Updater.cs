@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using System.Windows;
@@ -83,10 +84,17 @@ namespace Manager.Model
                 //загруженяем файл с номером версии нового обновления
                 var client = new WebClient();
                 var url = _server.Replace("github", "raw.githubusercontent");
-                client.DownloadFile($"{url}{repo}{fileName}", fileName);
+                try
+                {
+                    client.DownloadFile($"{url}{repo}{fileName}", fileName);
+                }
+                catch (WebException)
+                {
+                    return 0; // сервер обновлений недоступен или файла версии нет - обновление не предлагается
+                }
 
                 //возвращаем номер версии загружаемого обновления
-                if (!int.TryParse(File.ReadAllLines(fileName)[0], out int number)) return 0;
+                if (!int.TryParse(File.ReadAllLines(fileName).FirstOrDefault(), out int number)) return 0;
 
                     return number;
             });
