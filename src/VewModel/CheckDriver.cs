@@ -610,6 +610,7 @@ namespace Manager.VewModel
                 : "Водитель перемещен в общий список на проверку", "", MessageBoxButton.OK,
                 MessageBoxImage.Information);
             _driverInput = new AccreditationDriver(_driver);
+            ButtonText = _driver.IsWait ? "Отмена ожидания" : "Отложить проверку";
         }
 
         /// <summary>

@@ -65,6 +65,7 @@ namespace Manager.VewModel
                 : "Водитель перемещен в общий список на проверку", "", MessageBoxButton.OK,
                 MessageBoxImage.Information);
             _truckInput = new AccreditationTruck(_truck);
+            ButtonText = _truck.IsWait ? "Отмена ожидания" : "Отложить проверку";
         }
 
         /// <summary>
