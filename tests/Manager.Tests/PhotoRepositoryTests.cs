@@ -37,22 +37,12 @@ namespace Manager.Tests
 
             Assert.Equal((3, 4, PhotoType.Licence), (loaded.Bitmap.Width, loaded.Bitmap.Height, loaded.Target));
             Assert.Same(loaded.Bitmap, _repository.LoadPhoto(param));
-        }
-
-        [Fact]
-        public async Task CacheAnswersOnlyForTheSameTypeDateAndName()
-        {
-            var param = new PhotoSaveParam {Name = Db.Unique() + ".png", Date = new DateTime(2018, 3, 18), Type = "driver"};
-            Photos.Store(param.Name, param.Date, param.Type, 3, 4);
-            _repository.LoadPhoto(param);
-            var cached = (await Loaded()).Bitmap;
-
             Assert.Null(_repository.LoadPhoto(new PhotoSaveParam {Name = "1" + param.Name, Date = param.Date, Type = "driver"}));
             Assert.Null(_repository.LoadPhoto(new PhotoSaveParam {Name = param.Name, Date = param.Date, Type = "truck"}));
             Assert.Null(_repository.LoadPhoto(new PhotoSaveParam {Name = param.Name, Date = DateTime.Today, Type = "driver"}));
 
             _repository.SavePhoto(new Bitmap(5, 6), new PhotoSaveParam {Name = "1" + param.Name, Date = param.Date, Type = "driver"});
-            Assert.Same(cached, _repository.LoadPhoto(param));
+            Assert.Same(loaded.Bitmap, _repository.LoadPhoto(param));
             _repository.SavePhoto(new Bitmap(5, 6), param);
             Assert.Equal(5, _repository.LoadPhoto(param).Width);
         }
