@@ -122,10 +122,8 @@ namespace Manager.Model
                 var line = "";
                 var resultStr = new StringBuilder();
 
-                var index = 0;
                 while (line != null)
                 {
-                    index++;
                     line = reader.ReadLine();
                     if (line != null)
                         resultStr.Append(line);
