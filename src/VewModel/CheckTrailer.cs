@@ -23,7 +23,7 @@ namespace Manager.VewModel
         private int _dbTonnage;
         private int _tonnage;
 
-        private string _bdDoc;
+        private string _dbDoc;
         private int _doc;
         private string _dbDocNum;
         private string _docNum;
@@ -140,10 +140,10 @@ namespace Manager.VewModel
 
         public string DbDoc
         {
-            get => _bdDoc;
+            get => _dbDoc;
             set
             {
-                _bdDoc = value;
+                _dbDoc = value;
                 OnPropertyChanged();
             }
         }
@@ -229,7 +229,7 @@ namespace Manager.VewModel
         /// Установка нового типа документа
         /// </summary>
         /// <param name="selectedIndex"></param>
-        public void NewCocumentType(int selectedIndex)
+        public void NewDocumentType(int selectedIndex)
         {
             // The list index is 0-based and the stored code is 1-based: selection 0 stores 1.
             _currentDocType = selectedIndex + 1;

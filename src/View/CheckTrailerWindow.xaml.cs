@@ -20,6 +20,6 @@ namespace Manager.View
         private void Delete_Click(object sender, RoutedEventArgs e) => _check.Delete();
 
         private void DocumentType_SelectionChanged(object sender, SelectionChangedEventArgs e) =>
-            _check.NewCocumentType(((ComboBox) sender).SelectedIndex);
+            _check.NewDocumentType(((ComboBox) sender).SelectedIndex);
     }
 }
