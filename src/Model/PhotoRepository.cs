@@ -23,24 +23,24 @@ namespace Manager.Model
         public event SavedPhoto EndSave;
         public delegate void SavedPhoto(string result);
 
-        private readonly List<Bitmap> _cachBmp;
+        private readonly List<Bitmap> _cacheBmp;
 
 
         public PhotoRepository()
         {
             _server = ConfigurationManager.AppSettings["PhotoServer"];
-            _cachBmp = new List<Bitmap>();
+            _cacheBmp = new List<Bitmap>();
         }
 
         public Bitmap LoadPhoto(PhotoSaveParam param)
         {
             try
             {
-                foreach (var bmp in _cachBmp.Where(x => (string) x.Tag == CacheTag(param)))
+                foreach (var bmp in _cacheBmp.Where(x => (string) x.Tag == CacheTag(param)))
                 {
                     return bmp;
                 }
-                LoadFromSrver(param);
+                LoadFromServer(param);
                 return null;
             }
             catch
@@ -49,11 +49,11 @@ namespace Manager.Model
             }
         }
 
-        private async void LoadFromSrver(PhotoSaveParam param)
+        private async void LoadFromServer(PhotoSaveParam param)
         {
             var bmp = await Load(param);
             bmp.Tag = CacheTag(param);
-            _cachBmp.Add(bmp);
+            _cacheBmp.Add(bmp);
             EndLoading?.Invoke(bmp, param.Target);
         }
 
@@ -108,11 +108,11 @@ namespace Manager.Model
 
         public Task<string> SavePhoto(Image photo, PhotoSaveParam param)
         {
-            foreach (var bitmap in _cachBmp.Where(x => (string) x.Tag == CacheTag(param)))
+            foreach (var bitmap in _cacheBmp.Where(x => (string) x.Tag == CacheTag(param)))
             {
                 var tag = bitmap.Tag;
-                _cachBmp.Remove(bitmap);
-                _cachBmp.Add(new Bitmap(photo) {Tag = tag});
+                _cacheBmp.Remove(bitmap);
+                _cacheBmp.Add(new Bitmap(photo) {Tag = tag});
                 break;
             }
 
